@@ -1,0 +1,43 @@
+using UnityEngine;
+
+namespace DalreLia.StoryTime
+{
+/// <summary>
+/// Holds the sequence until the given clip's length has passed since the last reset.
+/// </summary>
+public class WaitForAudioChannel : StoryTimeTrigger {
+	
+	public StoryTimeAudioClip clipToWait = null;
+	float elapsedTime = 0;
+	float clipLength = 0;
+	
+	public override void ActivateTrigger (object aObject)
+	{
+		Debug.Log ("Do we even");
+		if (clipToWait == null) {
+			Debug.Log("Found no " + clipLength);
+			return;
+		}
+		
+		// Timing starts from the last reset, not from this call.
+		clipLength = clipToWait.GetData().length;
+		Debug.Log("Waiting at length of " + clipLength);
+	}
+	
+	public override bool CheckConditions ()
+	{
+		// Before ActivateTrigger runs, clipLength is 0, so the first check already passes.
+		elapsedTime += Time.deltaTime;
+		
+		if (elapsedTime >= clipLength)
+			return true;
+		
+		return false;
+	}
+	
+	public override void ResetConditions ()
+	{
+		elapsedTime = 0;
+	}
+}
+}

@@ -1,0 +1,25 @@
+using UnityEngine;
+using DalreLia.StoryTime;
+
+namespace DalreLia.StoryTime
+{
+    /// <summary>
+    /// Has no reset override, so once activated it stays complete. The argument is ignored.
+    /// </summary>
+    public class WaitForTrigger : StoryTimeTrigger
+    {
+        bool goodToGo = false;
+
+        //Activates the trigger itself
+        public override void ActivateTrigger(object aObject)
+        {
+            goodToGo = true;
+        }
+
+        //returns true when the trigger is activated
+        public override bool CheckConditions()
+        {
+            return goodToGo;
+        }
+    }
+}

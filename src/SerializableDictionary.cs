@@ -1,0 +1,41 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// Keys and values are parallel lists that Unity can serialize. Initialize pairs them by index into
+/// the dictionary.
+/// </summary>
+[System.Serializable]
+public class SerializableDictionary<Key, Value>
+{
+	[SerializeField]
+    protected List<Key> keyList;
+	[SerializeField]
+    protected List<Value> valueList;
+
+    private bool alreadyInitialized = false;
+
+	public Dictionary<Key, Value> dictionary;
+
+    public void Initialize()
+	{
+        // Builds only once, so later list edits are not picked up. A duplicate key makes Add
+        // throw.
+        if(alreadyInitialized)
+        {
+            return;
+        }
+
+        if(keyList == null || valueList == null)
+        {
+            return;
+        }
+
+        dictionary = new Dictionary<Key, Value>();
+		for(int i = 0; i < keyList.Count; i++)
+		{
+			dictionary.Add(keyList[i], valueList[i]);
+		}
+        alreadyInitialized = true;
+	}
+}
