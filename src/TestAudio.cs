@@ -10,6 +10,6 @@ public class TestAudio : MonoBehaviour
 
 	void Start () 
   {
-    StoryTimeSoundManager.GetInstance().PlaySound(testSound, "sfx");
+    StoryTimeSoundManager.GetInstance().PlaySound(testSound, "sfx", false);
   }
 }
