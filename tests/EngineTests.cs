@@ -8,7 +8,7 @@ public class EngineTests
 {
     public EngineTests()
     {
-        Host.Reset();
+        Page.Reset();
     }
 
     [Fact]

@@ -13,6 +13,32 @@ using Xunit;
 /// </summary>
 public static class Page
 {
+    /// <summary>A fresh game: the engine's world and the game's own statics.</summary>
+    public static void Reset()
+    {
+        Host.Reset();
+        typeof(StoryTimeDispatch).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        typeof(MoreApps).GetField("moreAppsJson", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        StoryTimeInteractable.canInteract = true;
+        PageNavigationButton.isNavOpen = false;
+        TrackingController.IsGyroEnabled = false;
+    }
+
+    /// <summary>Captures what is logged from now on.</summary>
+    public static System.IO.StringWriter Log()
+    {
+        System.IO.StringWriter lLog = new System.IO.StringWriter();
+        Console.SetOut(lLog);
+        return lLog;
+    }
+
+    /// <summary>The sound manager's source for a channel.</summary>
+    public static AudioSource Channel(string aName)
+    {
+        object lChannels = typeof(StoryTimeSoundManager).GetField("audioChannels", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(StoryTimeSoundManager.GetInstance());
+        return ((Dictionary<string, AudioSource>)lChannels)[aName];
+    }
+
     public static GameObject Make(string aName, string aTag = null)
     {
         GameObject lObject = new GameObject(aName);
@@ -67,6 +93,7 @@ public static class Page
 /// </summary>
 public class Timeline
 {
+    static int sequences;
     readonly List<StoryTimeEvent> events = new List<StoryTimeEvent>();
     readonly List<string> guids = new List<string>();
     readonly List<StringObjectDictionary> entries = new List<StringObjectDictionary>();
@@ -110,13 +137,14 @@ public class Timeline
         return lSequence;
     }
 
-    /// <summary>A page's controller running this one in-scene sequence, then loading aNextScene.</summary>
-    public StoryTimeController Run(string aNextScene = "Next")
+    /// <summary>A page's controller running this one in-scene sequence, then loading aNextScene if set.</summary>
+    public StoryTimeController Run(string aNextScene = "", StoryTimeController.SequenceBehavior aBehavior = StoryTimeController.SequenceBehavior.DontDestroy)
     {
         GameObject lObject = Page.Make("Story");
         StoryTimeController lController = lObject.AddComponent<StoryTimeController>();
         lController.nextSceneName = aNextScene;
-        Controller(lController, new StoryTimeController.SequenceContainer { sequence = Attach(Page.Make("Sequence")) });
+        StoryTimeSequence lSequence = Attach(new GameObject("Sequence" + sequences++));
+        Controller(lController, new StoryTimeController.SequenceContainer { sequence = lSequence, behavior = aBehavior });
         lObject.SetActive(true);
         return lController;
     }

@@ -15,9 +15,8 @@ public class AnimationTriggerRandom : StoryTimeAction {
 		if (lController == null)
 			return;
 			
-		// The int overload excludes its upper bound, so only 0 or 1 comes out and the last branch
-		// is never reached.
-		int lRand = Random.Range(0, 2);;
+		// The int overload excludes its upper bound, so 0, 1 or 2 comes out.
+		int lRand = Random.Range(0, 3);
 		
 		if(lRand == 0)
 		{

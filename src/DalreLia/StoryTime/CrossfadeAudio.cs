@@ -18,8 +18,7 @@ namespace DalreLia.StoryTime
     private float startFadeDownValue;
     private float startFadeUpValue;
     /// <summary>
-    /// Never reset, so a second DoEnable on the same action swaps again after only one fade
-    /// finishes.
+    /// Reset by each DoEnable, so each run swaps once, after both of its fades.
     /// </summary>
     private int completedFades;
 
@@ -27,6 +26,8 @@ namespace DalreLia.StoryTime
 
     public override void DoEnable(StoryTimeSequence aParentSequence)
     {
+      completedFades = 0;
+
       // start the new sound on its own channel
       StoryTimeSoundManager.GetInstance().PlaySound(newSound.GetData(), "crossfadeaudio", newSoundLoop, newSoundStartVolume);
 

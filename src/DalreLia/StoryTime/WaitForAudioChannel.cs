@@ -26,7 +26,8 @@ public class WaitForAudioChannel : StoryTimeTrigger {
 	
 	public override bool CheckConditions ()
 	{
-		// Before ActivateTrigger runs, clipLength is 0, so the first check already passes.
+		// The length is read here, so the wait holds from the first check without ActivateTrigger.
+		clipLength = clipToWait.GetData().length;
 		elapsedTime += Time.deltaTime;
 		
 		if (elapsedTime >= clipLength)

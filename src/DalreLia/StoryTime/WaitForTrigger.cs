@@ -4,7 +4,7 @@ using DalreLia.StoryTime;
 namespace DalreLia.StoryTime
 {
     /// <summary>
-    /// Has no reset override, so once activated it stays complete. The argument is ignored.
+    /// Stays complete once activated until the sequence resets it. The argument is ignored.
     /// </summary>
     public class WaitForTrigger : StoryTimeTrigger
     {
@@ -20,6 +20,11 @@ namespace DalreLia.StoryTime
         public override bool CheckConditions()
         {
             return goodToGo;
+        }
+
+        public override void ResetConditions()
+        {
+            goodToGo = false;
         }
     }
 }
