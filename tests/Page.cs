@@ -65,6 +65,12 @@ public static class Page
         return new Vector2((aX / (5f * 1024f / 768f) + 1f) * 512f, (aY / 5f + 1f) * 384f);
     }
 
+    /// <summary>Equal within the engine's tolerance, in x and y and in z.</summary>
+    public static void Near(Vector3 aExpected, Vector3 aActual)
+    {
+        Assert.True(aExpected == aActual, "Expected " + aExpected + ", got " + aActual);
+    }
+
     public static void Frames(int aCount, float aSeconds = 1f / 60f)
     {
         for (int i = 0; i < aCount; i++)
