@@ -24,7 +24,11 @@ public class MoreApps : MonoBehaviour
   private int loadedAppCount;
 
   private const string APP_KEY = "mlpmovie";
-  private const string JSON_LOCATION = "https://www.studio.example/moreapps/moreApps.json";
+
+  /// <summary>
+  /// Where the catalogue is downloaded from.
+  /// </summary>
+  public string jsonLocation = "https://www.studio.example/moreapps/moreApps.json";
 
   /// <summary>
   /// Static so the parsed catalogue survives this component being destroyed or the scene reloading,
@@ -94,7 +98,7 @@ public class MoreApps : MonoBehaviour
       if (moreAppsJson == null)
       {
         // get the json file for more app recommendations
-        StartCoroutine(FileDownloader.DownloadJSON(JSON_LOCATION, BuildAppMenu, FailedDownloading));
+        StartCoroutine(FileDownloader.DownloadJSON(jsonLocation, BuildAppMenu, FailedDownloading));
       }
       else
       {
@@ -206,6 +210,7 @@ public class MoreApps : MonoBehaviour
   {
     currentStoreURL = aMoreAppsButton.storeURL;
     ageGate.isMoreApps = true;
+    ageGate.isSettings = false;
     ageGate.Activate(OpenStoreURL, null, null);
   }
 
@@ -213,6 +218,7 @@ public class MoreApps : MonoBehaviour
   {
     currentTrailerURL = aMoreAppsButton.trailerURL;
     ageGate.isMoreApps = true;
+    ageGate.isSettings = false;
     ageGate.Activate(OpenTrailerURL, null, null);
   }
 
