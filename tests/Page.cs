@@ -65,6 +65,17 @@ public static class Page
         return new Vector2((aX / (5f * 1024f / 768f) + 1f) * 512f, (aY / 5f + 1f) * 384f);
     }
 
+    /// <summary>A running timeline that records aString under the same preference key.</summary>
+    public static StoryTimeController Await(string aString)
+    {
+        Timeline lTimeline = new Timeline();
+        lTimeline.Add<WaitForString>(e => e.stringToWaitFor = aString);
+        lTimeline.Add<SetPlayerPrefInt>(e => { e.playerPrefKey = aString; e.value = 1; });
+        StoryTimeController lController = lTimeline.Run();
+        Host.Frame();
+        return lController;
+    }
+
     /// <summary>Equal within the engine's tolerance, in x and y and in z.</summary>
     public static void Near(Vector3 aExpected, Vector3 aActual)
     {

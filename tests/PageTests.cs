@@ -169,19 +169,15 @@ public class PageTests
     [Fact]
     public void CompletingTheIntroActivatesEveryAccessorsSparkles()
     {
-        Timeline lTimeline = new Timeline();
-        lTimeline.Add<WaitForString>(e => e.stringToWaitFor = "introComplete");
-        lTimeline.Add<SetPlayerPrefInt>(e => { e.playerPrefKey = "sparkles"; e.value = 1; });
-        StoryTimeController lController = lTimeline.Run();
-        new GameObject("Accessor").AddComponent<StorytimeAccessor>().targetController = lController;
+        new GameObject("Accessor").AddComponent<StorytimeAccessor>().targetController = Page.Await("introComplete");
         Host.Frame();
 
         game.ToggleIntro(false);
         Host.Frame();
-        Assert.Equal(0, PlayerPrefs.GetInt("sparkles"));
+        Assert.Equal(0, PlayerPrefs.GetInt("introComplete"));
         game.ToggleIntro(true);
         Host.Frame();
-        Assert.Equal(1, PlayerPrefs.GetInt("sparkles"));
+        Assert.Equal(1, PlayerPrefs.GetInt("introComplete"));
     }
 
     [Fact]

@@ -13,23 +13,16 @@ public class ParentAreaTests
     {
         Page.Reset();
         settings = new GameObject("Settings").AddComponent<Settings>();
-        settings.settingsCanvas = Hidden("Settings Canvas");
-        settings.giveFeedbackCanvas = Hidden("Feedback");
-        settings.privacyPolicyCanvas = Hidden("Privacy");
-        settings.creditsCanvas = Hidden("Credits");
+        settings.settingsCanvas = Page.Make("Settings Canvas");
+        settings.giveFeedbackCanvas = Page.Make("Feedback");
+        settings.privacyPolicyCanvas = Page.Make("Privacy");
+        settings.creditsCanvas = Page.Make("Credits");
         settings.creditsCanvas.AddComponent<Credits>();
         settings.ageGateCanvas = Page.Make("Age Gate");
         gate = settings.ageGateCanvas.AddComponent<AgeGate>();
         gate.inputYear = new GameObject("Year").AddComponent<Text>();
         gate.verifyDelay = 1f;
         gate.settings = settings;
-    }
-
-    static GameObject Hidden(string aName)
-    {
-        GameObject lObject = new GameObject(aName);
-        lObject.SetActive(false);
-        return lObject;
     }
 
     /// <summary>Types the year, checks it and waits out the delay.</summary>
@@ -142,7 +135,7 @@ public class ParentAreaTests
         lAudio.AddComponent<AudioSource>();
         lAudio.AddComponent<AudioController>();
         PageNavigationButton lNavigation = new GameObject("Navigation").AddComponent<PageNavigationButton>();
-        lNavigation.sceneSelectionCanvas = Hidden("Scene Selection");
+        lNavigation.sceneSelectionCanvas = Page.Make("Scene Selection");
         BackButtonController lBack = new GameObject("Back").AddComponent<BackButtonController>();
         (lBack.ageGateObject, lBack.settingsObject, lBack.privacyObject) = (gate.gameObject, settings.settingsCanvas, settings.privacyPolicyCanvas);
         (lBack.feedbackObject, lBack.creditsObject, lBack.tutorialObject) = (settings.giveFeedbackCanvas, settings.creditsCanvas, new GameObject("Tutorial"));

@@ -14,8 +14,7 @@ public class SplashTests
         System.IO.StringWriter lLog = Page.Log();
         GameObject lObject = Page.Make("Checker");
         AndroidObbChecker lChecker = lObject.AddComponent<AndroidObbChecker>();
-        (lChecker.obb, lChecker.pdd, lChecker.ralrelia) = (new GameObject("Obb"), new GameObject("Logo"), new GameObject("Studio"));
-        lChecker.obb.SetActive(false);
+        (lChecker.obb, lChecker.pdd, lChecker.ralrelia) = (Page.Make("Obb"), new GameObject("Logo"), new GameObject("Studio"));
         PermissionButton lPermission = lChecker.obb.AddComponent<PermissionButton>();
         lPermission.downloader = lChecker.obb.AddComponent<DownloadObbExample>();
         lObject.SetActive(true);
@@ -31,11 +30,9 @@ public class SplashTests
     {
         SplashScreen lSplash = new GameObject("Splash").AddComponent<SplashScreen>();
         lSplash.playdateAnim = lSplash.gameObject.AddComponent<Animator>();
-        lSplash.aObb = new GameObject("Obb");
-        lSplash.aObb.SetActive(false);
+        lSplash.aObb = Page.Make("Obb");
         PlaydateSplash lPlaydate = new GameObject("Playdate").AddComponent<PlaydateSplash>();
-        lPlaydate.aObb = new GameObject("Other Obb");
-        lPlaydate.aObb.SetActive(false);
+        lPlaydate.aObb = Page.Make("Other Obb");
 
         lSplash.PlaydateStart();
         lSplash.AndroidObbCheck();

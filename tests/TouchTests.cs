@@ -41,16 +41,6 @@ public class TouchTests
         return lButton;
     }
 
-    /// <summary>A running timeline that records aString under the same preference key.</summary>
-    static void Await(string aString)
-    {
-        Timeline lTimeline = new Timeline();
-        lTimeline.Add<WaitForString>(e => e.stringToWaitFor = aString);
-        lTimeline.Add<SetPlayerPrefInt>(e => { e.playerPrefKey = aString; e.value = 1; });
-        lTimeline.Run();
-        Host.Frame();
-    }
-
     [Fact]
     public void AFingerPressesCrossesAndLiftsFromButtons()
     {
@@ -93,7 +83,7 @@ public class TouchTests
     [Fact]
     public void AClickTriggerSendsItsStringWhenTheFingerLifts()
     {
-        Await("opened");
+        Page.Await("opened");
         Place<StoryTimeTriggerOnClick>("Chest", Vector3.zero).aValue = "opened";
 
         Fingers((0, 0f, 0f));
@@ -106,7 +96,7 @@ public class TouchTests
     [Fact]
     public void AShakeAboveOneAndAHalfFiresTheTrigger()
     {
-        Await("shaken");
+        Page.Await("shaken");
         new GameObject("Tree").AddComponent<StoryTimeTriggerOnShake>().trigger = "shaken";
 
         Host.acceleration = new Vector3(0f, 1.2f, 0f);
@@ -145,7 +135,7 @@ public class TouchTests
     [Fact]
     public void ADropOnAReceiverCountsAndTriggersAndAMissGoesHome()
     {
-        Await("full");
+        Page.Await("full");
         StoryTimeDraggable lToy = Place<StoryTimeDraggable>("Toy", new Vector3(-3f, 0f, 0f));
         lToy.targetAnimator = lToy.gameObject.AddComponent<Animator>();
         (lToy.hitAnimation, lToy.missAnimation, lToy.receiverDragAnimation, lToy.receiverMissAnimation) = ("Hit", "Miss", "Lift", "Empty");
@@ -218,8 +208,7 @@ public class TouchTests
     public void TheSplashShowsItsExpansionFileObjectWhenClickedIfEnabled()
     {
         PlaydateSplash lSplash = Place<PlaydateSplash>("Splash", Vector3.zero);
-        lSplash.aObb = new GameObject("Obb");
-        lSplash.aObb.SetActive(false);
+        lSplash.aObb = Page.Make("Obb");
         Host.mousePosition = Page.Screen(0f, 0f);
 
         Host.mouseHeld = true;
