@@ -288,6 +288,21 @@ public class TimelineTests
     }
 
     [Fact]
+    public void EmptyTextAndClipFieldsAreSkipped()
+    {
+        Timeline lTimeline = new Timeline();
+        lTimeline.Add<SetTextUI>(null, ("text", null));
+        lTimeline.Add<WaitForAudioChannel>(null, ("clipToWait", null));
+        lTimeline.Add<SetPlayerPrefInt>(e => { e.playerPrefKey = "step"; e.value = 1; });
+        System.IO.StringWriter lLog = Page.Log();
+        lTimeline.Run();
+        Page.Frames(2);
+
+        Assert.Equal(1, PlayerPrefs.GetInt("step"));
+        Assert.DoesNotContain("Exception", lLog.ToString());
+    }
+
+    [Fact]
     public void WaitForTriggerWaitsAgainAfterAJumpBack()
     {
         Animator lAnimator = new GameObject("Bunny").AddComponent<Animator>();

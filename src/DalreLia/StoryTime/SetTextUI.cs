@@ -12,7 +12,7 @@ public class SetTextUI : StoryTimeAction {
 	public override void DoEnable (StoryTimeSequence aParentSequence)
 	{
 		// An unassigned reference is skipped silently, so the sequence keeps running.
-		if (text == null)
+		if (text.GetData() == null)
 			return;
 		
 		text.GetData().text = value;

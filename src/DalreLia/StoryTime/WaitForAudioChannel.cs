@@ -14,7 +14,7 @@ public class WaitForAudioChannel : StoryTimeTrigger {
 	public override void ActivateTrigger (object aObject)
 	{
 		Debug.Log ("Do we even");
-		if (clipToWait == null) {
+		if (clipToWait.GetData() == null) {
 			Debug.Log("Found no " + clipLength);
 			return;
 		}
@@ -26,8 +26,10 @@ public class WaitForAudioChannel : StoryTimeTrigger {
 	
 	public override bool CheckConditions ()
 	{
-		// The length is read here, so the wait holds from the first check without ActivateTrigger.
-		clipLength = clipToWait.GetData().length;
+		// The length is read here, so the wait holds from the first check without ActivateTrigger;
+		// with no clip it stays 0 and the wait passes at once.
+		if (clipToWait.GetData() != null)
+			clipLength = clipToWait.GetData().length;
 		elapsedTime += Time.deltaTime;
 		
 		if (elapsedTime >= clipLength)
