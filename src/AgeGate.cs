@@ -49,7 +49,7 @@ public class AgeGate : MonoBehaviour
 		currentYear = System.DateTime.Now.Year;
 	}
 
-    void OnlevelWasLoaded()
+    void OnLevelWasLoaded()
     {
         gameObject.SetActive(false);
     }
@@ -120,7 +120,7 @@ public class AgeGate : MonoBehaviour
 
                 else if (isMoreApps)
                 {
-                    passAction();
+                    if (passAction != null) passAction();
                 }
                     
                 else if (Platform.IsAmazon)

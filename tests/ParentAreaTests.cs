@@ -57,6 +57,10 @@ public class ParentAreaTests
         gate.Activate(() => lRan += "pass", () => lRan += "fail", () => lRan += "close;");
         Enter(1990);
         Assert.Equal("close;pass", lRan);
+        System.IO.StringWriter lLog = Page.Log();
+        gate.Activate();
+        Enter(1990);
+        Assert.Contains("Age gate passed", lLog.ToString());
 
         gate.isMoreApps = false;
         gate.Activate(null, () => lRan += "fail", null);
