@@ -48,7 +48,7 @@ public class ClosedCaptioningHandler : MonoBehaviour {
 								tempCC.time[0] = 0;
 								for(int count = 1; count < tempCC.time.Length; count++)
 								{
-									tempCC.time[count] = float.Parse(tempStringTimings[count - 1]);
+									tempCC.time[count] = float.Parse(tempStringTimings[count - 1], System.Globalization.CultureInfo.InvariantCulture);
 								}
 							}
 							else{

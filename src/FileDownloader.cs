@@ -33,7 +33,9 @@ public class FileDownloader : MonoBehaviour
     }
 
     // The pivot at 0.5, 0.5 centres the sprite.
-    Sprite sprite = Sprite.Create(url.texture, new Rect(0, 0, url.texture.width, url.texture.height), new Vector2(0.5f, 0.5f));
+    // Read once, as each read of url.texture makes a new texture.
+    Texture2D texture = url.texture;
+    Sprite sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
     aCallback(new ImageData(aKey, sprite));
   }
 

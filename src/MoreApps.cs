@@ -129,7 +129,8 @@ public class MoreApps : MonoBehaviour
     // if our data is null, don't do the rest
     if (moreAppsJson == null)
     {
-      // The loading screen stays up here, since WaitForLoading is never started.
+      // A catalogue without this app's section shows the failure, as a failed download does.
+      FailedDownloading();
       return;
     }
 

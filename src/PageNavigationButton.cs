@@ -16,9 +16,9 @@ public class PageNavigationButton : MonoBehaviour
 
   void Start ()
   {        
-    // FindWithTag returns null when nothing is tagged, and GetComponent then throws before the
-    // null check runs.
-    cInfo = GameObject.FindWithTag("CInfo").GetComponent<CarouselInformation>();
+    // FindWithTag returns null when nothing is tagged, and cInfo then stays null.
+    GameObject cInfoObject = GameObject.FindWithTag("CInfo");
+    cInfo = cInfoObject != null ? cInfoObject.GetComponent<CarouselInformation>() : null;
 
     if (cInfo != null)
     {

@@ -34,7 +34,8 @@ public class SerializableDictionary<Key, Value>
         dictionary = new Dictionary<Key, Value>();
 		for(int i = 0; i < keyList.Count; i++)
 		{
-			dictionary.Add(keyList[i], valueList[i]);
+			// A key past the end of valueList gets the default value, as an unassigned one.
+			dictionary.Add(keyList[i], i < valueList.Count ? valueList[i] : default(Value));
 		}
         alreadyInitialized = true;
 	}
