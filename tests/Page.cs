@@ -142,6 +142,12 @@ public class Timeline
         return lEvent;
     }
 
+    /// <summary>A missing event, as a deleted script leaves it.</summary>
+    public void AddBroken()
+    {
+        events.Add(null);
+    }
+
     /// <summary>Puts a sequence on the object, its timeline added where Initialize looks for it.</summary>
     public StoryTimeSequence Attach(GameObject aObject, string aLevelName = "")
     {

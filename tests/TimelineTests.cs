@@ -188,6 +188,7 @@ public class TimelineTests
         StoryTimeDispatch.GetInstance().Trigger("next");
         Host.Frame();
         Assert.True(lFirstRoot == null);
+        StoryTimeDispatch.GetInstance().Trigger("early");
         Page.Frames(2);
         Assert.Equal("second", lText.text);
         Assert.NotNull(GameObject.Find("Part"));
@@ -197,12 +198,14 @@ public class TimelineTests
         Assert.Equal("Page2", SceneManager.GetActiveScene().name);
     }
 
-    [Fact]
-    public void ForceSceneChangeDestroysTheWaitingSequencesAndLoadsTheScene()
+    [Theory]
+    [InlineData(Behavior.Destroy)]
+    [InlineData(Behavior.DontDestroy)]
+    public void ForceSceneChangeDestroysTheWaitingSequencesAndLoadsTheScene(Behavior aBehavior)
     {
         Timeline lTimeline = new Timeline();
         lTimeline.Add<WaitForString>(e => e.stringToWaitFor = "never");
-        StoryTimeController lController = lTimeline.Run("Page2", Behavior.Destroy);
+        StoryTimeController lController = lTimeline.Run("Page2", aBehavior);
         Host.Frame();
 
         lController.ForceSceneChange("Title", "");
@@ -288,10 +291,11 @@ public class TimelineTests
     }
 
     [Fact]
-    public void EmptyTextAndClipFieldsAreSkipped()
+    public void EmptyTextAndClipFieldsAndBrokenEventsAreSkipped()
     {
         Timeline lTimeline = new Timeline();
         lTimeline.Add<SetTextUI>(null, ("text", null));
+        lTimeline.AddBroken();
         lTimeline.Add<WaitForAudioChannel>(null, ("clipToWait", null));
         lTimeline.Add<SetPlayerPrefInt>(e => { e.playerPrefKey = "step"; e.value = 1; });
         System.IO.StringWriter lLog = Page.Log();

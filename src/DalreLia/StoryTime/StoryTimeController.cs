@@ -170,6 +170,11 @@ public class StoryTimeController : MonoBehaviour {
 			// another sequence.
 			sequenceIndex = allSequences.Length;
 			StartCoroutine( UnloadSequence() );
+		} else {
+			// Nothing was destroyed, so there is nothing to unload: the running sequence stops and
+			// the new scene loads now.
+			sequenceIndex = allSequences.Length;
+			GotoNextScene();
 		}
 	}
 }

@@ -57,8 +57,10 @@ public class StoryTimeSequence : MonoBehaviour
 			
 			for (int i = 0; i < lScriptData.scriptEvents.Count; i++)
 			{
-				// Each event is copied so runtime state does not touch the loaded asset.
-				allActions[i] = Object.Instantiate(lScriptData.scriptEvents[i]);
+				// Each event is copied so runtime state does not touch the loaded asset. A missing
+				// event stays null, and SequenceUpdate steps over it.
+				if (lScriptData.scriptEvents[i] != null)
+					allActions[i] = Object.Instantiate(lScriptData.scriptEvents[i]);
 				
 				if (allActions[i] == null)
 				{
@@ -98,7 +100,10 @@ public class StoryTimeSequence : MonoBehaviour
 				break;
 			}
 			
-			if (allActions[eventIndex].eventType == StoryTimeEvent.EventType.Action) {
+			if (allActions[eventIndex] == null) {
+				eventIndex++;
+			}
+			else if (allActions[eventIndex].eventType == StoryTimeEvent.EventType.Action) {
 				StoryTimeAction lAction = (StoryTimeAction)allActions[eventIndex];
 				lAction.DoEnable(this);
 				eventIndex++;
@@ -139,8 +144,9 @@ public class StoryTimeSequence : MonoBehaviour
 	
 	public void Trigger(string aValue)
 	{
-		// Only a trigger reached right now receives the value; any other event ignores it.
-		if (allActions[eventIndex].eventType == StoryTimeEvent.EventType.Trigger)
+		// Only a trigger reached right now receives the value; any other event, an ended list or
+		// no list ignores it.
+		if (allActions != null && eventIndex < allActions.Length && allActions[eventIndex].eventType == StoryTimeEvent.EventType.Trigger)
 		{
 			StoryTimeTrigger lTrigger = (StoryTimeTrigger)allActions[eventIndex];
 			lTrigger.ActivateTrigger(aValue);
