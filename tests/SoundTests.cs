@@ -5,7 +5,7 @@ using Xunit;
 
 public class SoundTests
 {
-    const string Strings = "<resources>\n<string id=\"intro\" timings=\"1 2\">first\nsecond\nthird</string>\n<string id=\"outro\">bye</string>\n</resources>";
+    const string Strings = "<resources>\n<string id=\"intro\" timings=\"1.0 2\">first\nsecond\nthird</string>\n<string id=\"outro\">bye</string>\n</resources>";
 
     public SoundTests()
     {
@@ -57,6 +57,12 @@ public class SoundTests
         sound.StopLooping("loop");
         Page.Frames(30, 0.1f);
         Assert.False(lLoop.isPlaying);
+
+        sound.PlaySound(Page.Clip("song", 3f), "loop", true, 0.5f, 1f);
+        sound.PlaySound(Page.Clip("song", 3f), "loop", true, 0f, 0.5f);
+        sound.PlaySound(Page.Clip("tune", 3f), "loop", true);
+        Page.Frames(10, 0.1f);
+        Assert.True(lLoop.time > 0.9f);
     }
 
     [Fact]
@@ -80,6 +86,7 @@ public class SoundTests
     [Fact]
     public void CaptionsShowEachLineAtItsTimeUntilANewCaptionedClip()
     {
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
         Host.AddResource("Strings", new TextAsset(Strings));
         Text lCaption = new GameObject("Captions") { tag = "ClosedCaptioning" }.AddComponent<Text>();
 

@@ -26,6 +26,10 @@ namespace DalreLia.StoryTime
 
         List<IEnumerator> ccCoroutines;
         List<MutedChannelData> mutedChannels;
+        /// <summary>
+        /// The stop or rewind coroutine that each channel's last range play left running.
+        /// </summary>
+        Dictionary<string, IEnumerator> rangeCoroutines;
 
         /// <summary>
         /// The first call builds the object and loads captions. Later calls only look the caption
@@ -41,6 +45,7 @@ namespace DalreLia.StoryTime
                 instance.audioChannels = new Dictionary<string, AudioSource>();
                 instance.ccCoroutines = new List<IEnumerator>();
                 instance.mutedChannels = new List<MutedChannelData>();
+                instance.rangeCoroutines = new Dictionary<string, IEnumerator>();
                 instance.ccMap = new Dictionary<string, ClosedCaption>();
                 TextAsset textAsset = Resources.Load<TextAsset>("Strings");
                 if (textAsset != null)
@@ -66,13 +71,14 @@ namespace DalreLia.StoryTime
                                             String[] split = timings.Split(' ');
                                             // time[0] is always 0, so the first line shows at
                                             // once. For example, timings="1.5 3" gives {0, 1.5, 3}
-                                            // for three caption lines. float.Parse uses the
-                                            // current culture and throws on a malformed entry.
+                                            // for three caption lines. The dot is the decimal
+                                            // separator in every culture, and a malformed entry
+                                            // throws.
                                             entry.time = new float[split.Length + 1];
                                             entry.time[0] = 0;
                                             for (int i = 1; i < entry.time.Length; ++i)
                                             {
-                                                entry.time[i] = float.Parse(split[i - 1]);
+                                                entry.time[i] = float.Parse(split[i - 1], System.Globalization.CultureInfo.InvariantCulture);
                                             }
                                         }
                                         else
@@ -130,6 +136,7 @@ namespace DalreLia.StoryTime
             {
                 return;
             }
+            StopRangeCoroutine(aChannel);
 
             // On a muted channel, the requested volume is saved for UnmuteChannel and the sound
             // plays silently.
@@ -206,14 +213,16 @@ namespace DalreLia.StoryTime
             aEndTime = Mathf.Clamp(aEndTime, 0, aSound.length);
             audioSource.time = aStartTime;
 
+            StopRangeCoroutine(aChannel);
             if (aLoop)
             {
-                StartCoroutine(LoopSoundAfterSeconds(aChannel, aStartTime, aEndTime));
+                rangeCoroutines[aChannel] = LoopSoundAfterSeconds(aChannel, aStartTime, aEndTime);
             }
             else
             {
-                StartCoroutine(StopSoundAfterSeconds(aChannel, aEndTime));
+                rangeCoroutines[aChannel] = StopSoundAfterSeconds(aChannel, aEndTime);
             }
+            StartCoroutine(rangeCoroutines[aChannel]);
 
             InitiateClosedCaptioning(aSound.name);
         }
@@ -256,7 +265,8 @@ namespace DalreLia.StoryTime
             {
                 if (aChannel != stopLoopingChannel)
                 {
-                    StartCoroutine(LoopSoundAfterSeconds(aChannel, aStartTime, aEndTime));
+                    rangeCoroutines[aChannel] = LoopSoundAfterSeconds(aChannel, aStartTime, aEndTime);
+                    StartCoroutine(rangeCoroutines[aChannel]);
 
                     AudioSource audioSource = audioChannels[aChannel];
                     audioSource.time = aStartTime;
@@ -269,10 +279,29 @@ namespace DalreLia.StoryTime
             }
             else
             {
-                StartCoroutine(LoopSoundAfterSeconds(aChannel, aStartTime, aEndTime));
+                rangeCoroutines[aChannel] = LoopSoundAfterSeconds(aChannel, aStartTime, aEndTime);
+                StartCoroutine(rangeCoroutines[aChannel]);
 
                 AudioSource audioSource = audioChannels[aChannel];
                 audioSource.time = aStartTime;
+            }
+        }
+
+        /// <summary>
+        /// A new sound on the channel ends the stop or rewind left from its last range play, and a
+        /// StopLooping request that was waiting for that rewind.
+        /// </summary>
+        void StopRangeCoroutine(string aChannel)
+        {
+            IEnumerator rangeCoroutine;
+            if (rangeCoroutines.TryGetValue(aChannel, out rangeCoroutine))
+            {
+                StopCoroutine(rangeCoroutine);
+                rangeCoroutines.Remove(aChannel);
+                if (stopLoopingChannel == aChannel)
+                {
+                    stopLoopingValue = false;
+                }
             }
         }
 
