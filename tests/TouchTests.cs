@@ -154,7 +154,9 @@ public class TouchTests
 
         Fingers((0, -3f, 0f));
         Fingers((0, 3f, 0f));
+        StoryTimeInteractable.canInteract = false;
         Fingers();
+        StoryTimeInteractable.canInteract = true;
         Host.Frame();
         Assert.Equal((1, 1), (lBasket.currentNumberOfObjects, PlayerPrefs.GetInt("full")));
         Assert.True(lToy.targetAnimator.GetBool("Hit") && lBasket.targetAnimator.GetBool("Placed"));
@@ -165,6 +167,7 @@ public class TouchTests
         Assert.Equal(0, lBasket.currentNumberOfObjects);
         Assert.True(lBasket.targetAnimator.GetBool("Lift"));
         lBasket.turnOffWhenFound = true;
+        Fingers((0, 3f, 0f), (1, 3.2f, 0f));
         Fingers();
         Assert.False(lToy.GetComponent<BoxCollider2D>().enabled);
 

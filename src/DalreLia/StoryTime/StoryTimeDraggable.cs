@@ -316,14 +316,15 @@ namespace DalreLia.StoryTime
             if (allRecievers != null)
             {
                 // Bounds.Intersects compares in 3D, so the object is moved to each receiver's z
-                // for the test and then back to depth. Each overlapped receiver loses one count.
+                // for the test and then back to depth. Each overlapped receiver loses one count on
+                // the first finger only, as the drop gives it back once.
                 for (int j = 0; j < receiverColliders.Count; j++)
                 {
                     Vector3 tempPos = transform.position;
                     tempPos.z = receiverColliders[j].collider.gameObject.transform.position.z;
                     transform.position = tempPos;
 
-                    if (receiverColliders[j].collider.bounds.Intersects(myCollider.bounds))
+                    if (touchIds.Count == 1 && receiverColliders[j].collider.bounds.Intersects(myCollider.bounds))
                     {
                         receiverColliders[j].pairedReceiver.ReduceCount(1);
                     }
@@ -413,8 +414,8 @@ namespace DalreLia.StoryTime
         }
 
         /// <summary>
-        /// Drops only when interaction was just switched off. An ordinary finger exit leaves the
-        /// drag running.
+        /// Drops only when interaction was just switched off, letting go of the fingers so that
+        /// their lifting does not drop it again. An ordinary finger exit leaves the drag running.
         /// </summary>
         public override void MouseExitAction(Vector2 aPosition, bool aInteractChange = false)
         {
@@ -423,6 +424,7 @@ namespace DalreLia.StoryTime
                 return;
             }
 
+            touchIds.Clear();
             DropObject();
         }
 
@@ -448,9 +450,9 @@ namespace DalreLia.StoryTime
                     }
                     else
                     {
-                        if (allRecievers[i].targetAnimator != null)
+                        if (receiverColliders[i].pairedReceiver.targetAnimator != null)
                         {
-                            allRecievers[i].targetAnimator.SetTrigger(receiverMissAnimation);
+                            receiverColliders[i].pairedReceiver.targetAnimator.SetTrigger(receiverMissAnimation);
                         }
                     }
 
