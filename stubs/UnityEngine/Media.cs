@@ -182,7 +182,12 @@ namespace UnityEngine
         }
     }
 
-    public class SpriteRenderer : Component
+    public class Renderer : Component
+    {
+        public bool enabled = true;
+    }
+
+    public class SpriteRenderer : Renderer
     {
     }
 

@@ -48,8 +48,10 @@ namespace DalreLia.StoryTime
         {
             // Dictionary order is unspecified, so with aStopOnFirst the one controller reached is
             // arbitrary. A controller must not register during this loop, or enumeration throws.
+            // A destroyed controller is passed over.
             foreach(StoryTimeController controller in allControllers.Values)
             {
+                if(controller == null) continue;
                 controller.Trigger(aValue); 
                 if(aStopOnFirst) break; 
             }

@@ -23,9 +23,10 @@ namespace DalreLia.StoryTime
 		{
 			StoryTimeTouchHandler[] handlers = FindObjectsOfType<StoryTimeTouchHandler>();
 			// A handler already exists, so this copy removes itself and fingers are not routed
-			// twice.
+			// twice. It is disabled too, as Destroy waits for the end of the frame.
 			if (handlers.Length > 1)
 			{
+				enabled = false;
 				Destroy(gameObject);
 			}
 			else

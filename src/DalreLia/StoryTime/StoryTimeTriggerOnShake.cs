@@ -6,6 +6,7 @@ namespace DalreLia.StoryTime
 	{
         public string trigger;
         private StoryTimeActor actor;
+        private bool shaking;
 
         void Start()
         {
@@ -19,11 +20,19 @@ namespace DalreLia.StoryTime
 
         void Update()
         {
-            // At rest, gravity alone gives about 1. This fires on every frame above 1.5, so one
-            // shake can trigger several times.
+            // At rest, gravity alone gives about 1. This fires once as the reading rises above
+            // 1.5, so one shake triggers once.
             if (Input.acceleration.magnitude > 1.5f)
             {
-                actor.TriggerString(trigger);
+                if (!shaking)
+                {
+                    actor.TriggerString(trigger);
+                }
+                shaking = true;
+            }
+            else
+            {
+                shaking = false;
             }
         }
     }

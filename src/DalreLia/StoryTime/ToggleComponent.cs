@@ -20,11 +20,15 @@ public class ToggleComponent : StoryTimeAction {
 			// warning.
 			Component lSearchedComponent = lTargetObject.GetComponent(componentName);
 			
-			// Collider is handled on its own because it does not derive from Behaviour, yet has an
-			// enabled flag.
+			// Collider and Renderer are handled on their own because they do not derive from
+			// Behaviour, yet have an enabled flag.
 			if (lSearchedComponent is Collider) {
 				Collider lCollider = (Collider)lSearchedComponent;
 				lCollider.enabled = value;
+			}
+			else if (lSearchedComponent is Renderer) {
+				Renderer lRenderer = (Renderer)lSearchedComponent;
+				lRenderer.enabled = value;
 			}
 			else {
 				Behaviour lBehaviour = lSearchedComponent as Behaviour;
