@@ -97,8 +97,7 @@ namespace DalreLia.StoryTime
 						// an object later sends Enter instead.
 						if (tempTouchData.firstTouch)
 						{
-							StoryTimeInteractable faux = lHit2D.collider.gameObject.GetComponent<StoryTimeInteractable>();
-							tempTouchData.currentInteractable = faux;
+							tempTouchData.currentInteractable = lHit2D.collider.gameObject.GetComponent<StoryTimeInteractable>();
 							if (tempTouchData.currentInteractable != null)
 							{
 								tempTouchData.currentInteractable.MouseDownAction(lTouches[j].position);
@@ -106,22 +105,22 @@ namespace DalreLia.StoryTime
 						}
 						else if (tempTouchData.currentInteractable == null)
 						{
-							StoryTimeInteractable faux2 = lHit2D.collider.gameObject.GetComponent<StoryTimeInteractable>();
-							if (faux2 != null)
+							StoryTimeInteractable lHitInteractable = lHit2D.collider.gameObject.GetComponent<StoryTimeInteractable>();
+							if (lHitInteractable != null)
 							{
-								tempTouchData.currentInteractable = faux2;
+								tempTouchData.currentInteractable = lHitInteractable;
 								tempTouchData.currentInteractable.MouseEnterAction(lTouches[j].position);
 							}
 						}
 						else
 						{
-							StoryTimeInteractable faux3 = lHit2D.collider.gameObject.GetComponent<StoryTimeInteractable>();
+							StoryTimeInteractable lHitInteractable = lHit2D.collider.gameObject.GetComponent<StoryTimeInteractable>();
 							// When the finger moves to a different collider, the old object gets
 							// Exit before the new one gets Enter.
-							if (faux3 != tempTouchData.currentInteractable)
+							if (lHitInteractable != tempTouchData.currentInteractable)
 							{
 								tempTouchData.currentInteractable.MouseExitAction(lTouches[j].position);
-								tempTouchData.currentInteractable = faux3;
+								tempTouchData.currentInteractable = lHitInteractable;
 								if (tempTouchData.currentInteractable != null)
 								{
 									tempTouchData.currentInteractable.MouseEnterAction(lTouches[j].position);
@@ -146,8 +145,7 @@ namespace DalreLia.StoryTime
 					{
 						if (tempTouchData.firstTouch)
 						{
-							StoryTimeInteractable faux = lHit.collider.gameObject.GetComponent<StoryTimeInteractable>();
-							tempTouchData.currentInteractable = faux;
+							tempTouchData.currentInteractable = lHit.collider.gameObject.GetComponent<StoryTimeInteractable>();
 							if (tempTouchData.currentInteractable != null)
 							{
 								tempTouchData.currentInteractable.MouseDownAction(lTouches[j].position);
@@ -155,20 +153,20 @@ namespace DalreLia.StoryTime
 						}
 						else if (tempTouchData.currentInteractable == null)
 						{
-							StoryTimeInteractable faux2 = lHit.collider.gameObject.GetComponent<StoryTimeInteractable>();
-							if (faux2 != null)
+							StoryTimeInteractable lHitInteractable = lHit.collider.gameObject.GetComponent<StoryTimeInteractable>();
+							if (lHitInteractable != null)
 							{
-								tempTouchData.currentInteractable = faux2;
+								tempTouchData.currentInteractable = lHitInteractable;
 								tempTouchData.currentInteractable.MouseEnterAction(lTouches[j].position);
 							}
 						}
 						else
 						{
-							StoryTimeInteractable faux3 = lHit.collider.gameObject.GetComponent<StoryTimeInteractable>();
-							if (faux3 != tempTouchData.currentInteractable)
+							StoryTimeInteractable lHitInteractable = lHit.collider.gameObject.GetComponent<StoryTimeInteractable>();
+							if (lHitInteractable != tempTouchData.currentInteractable)
 							{
 								tempTouchData.currentInteractable.MouseExitAction(lTouches[j].position);
-								tempTouchData.currentInteractable = faux3;
+								tempTouchData.currentInteractable = lHitInteractable;
 								if (tempTouchData.currentInteractable != null)
 								{
 									tempTouchData.currentInteractable.MouseEnterAction(lTouches[j].position);
