@@ -140,7 +140,6 @@ namespace DalreLia.StoryTime
                 if (pickedUp)
                 {
                     int i = 0;
-                    float depth;
                     if (touchIds.Count >= 2)
                     {
                         for (i = 0; i < touches.Length; i++)
@@ -155,7 +154,7 @@ namespace DalreLia.StoryTime
                             }
                         }
 
-                        anchorA.z = anchorB.z = depth = this.depth;
+                        anchorA.z = anchorB.z = depth;
                     }
                     else if (touchIds.Count == 1)
                     {
@@ -168,7 +167,7 @@ namespace DalreLia.StoryTime
                             }
                         }
 
-                        anchorA.z = anchorB.z = depth = this.depth;
+                        anchorA.z = anchorB.z = depth;
                     }
 
                     //Set position and rotation
@@ -496,7 +495,6 @@ namespace DalreLia.StoryTime
         {
             Touch[] touches = Input.touches;
             int i = 0;
-            float depth;
             if (touchIds.Count >= 2)
             {
                 for (i = 0; i < touches.Length; i++)
@@ -511,7 +509,7 @@ namespace DalreLia.StoryTime
                     }
                 }
 
-                anchorA.z = anchorB.z = depth = this.depth;
+                anchorA.z = anchorB.z = depth;
 
                 transformOffset = ((anchorA + anchorB) / 2f) - transform.position;
                 tempUpVector = transform.up;
@@ -542,7 +540,7 @@ namespace DalreLia.StoryTime
                     }
                 }
 
-                anchorA.z = anchorB.z = depth = this.depth;
+                anchorA.z = anchorB.z = depth;
                 // With one finger, the object keeps its offset from that finger.
                 transformOffset = anchorA - transform.position;
             }
