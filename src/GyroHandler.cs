@@ -26,10 +26,10 @@ public class GyroHandler : MonoBehaviour
         {
             Input.gyro.enabled = false;
             // On devices without a gyroscope, the button for switching modes is hidden.
-            var gameObject = GameObject.Find("Mode Button");
-            if(gameObject != null)
+            var modeButton = GameObject.Find("Mode Button");
+            if(modeButton != null)
             {
-                gameObject.SetActive(false);
+                modeButton.SetActive(false);
             }
         }
     }
