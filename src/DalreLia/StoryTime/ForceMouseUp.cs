@@ -13,7 +13,7 @@ namespace DalreLia.StoryTime
     public override void DoEnable(StoryTimeSequence aParentSequence)
     {
       // Only x and y of mousePosition are passed on.
-      target.GetData().MouseUpAction((Vector2)mousePosition);
+      target.GetData().MouseUpAction(mousePosition);
     }
   }
 }
