@@ -121,8 +121,8 @@ public class StoryTimeSequence : MonoBehaviour
 				}
 			}
 			else if (allActions[eventIndex].eventType == StoryTimeEvent.EventType.Branch) {
-				StoryTimeBranch lRandom = (StoryTimeBranch)allActions[eventIndex];
-				StoryTimeBranch.BranchTo lBranch = lRandom.Evaluate();
+				StoryTimeBranch lBranchEvent = (StoryTimeBranch)allActions[eventIndex];
+				StoryTimeBranch.BranchTo lBranch = lBranchEvent.Evaluate();
 				if (lBranch == null) {
 					eventIndex++;
 					continue;
