@@ -39,9 +39,9 @@ namespace DalreLia.StoryTime
         {
             if (instance == null)
             {
-                var dom = new GameObject("StoryTimeSoundManager");
-                DontDestroyOnLoad(dom);
-                instance = dom.AddComponent<StoryTimeSoundManager>();
+                var managerObject = new GameObject("StoryTimeSoundManager");
+                DontDestroyOnLoad(managerObject);
+                instance = managerObject.AddComponent<StoryTimeSoundManager>();
                 instance.audioChannels = new Dictionary<string, AudioSource>();
                 instance.ccCoroutines = new List<IEnumerator>();
                 instance.mutedChannels = new List<MutedChannelData>();
