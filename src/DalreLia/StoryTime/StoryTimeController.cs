@@ -165,15 +165,14 @@ public class StoryTimeController : MonoBehaviour {
 
 		}
 
+		// Moving the index to the end stops the running sequence, and makes the coroutine load the
+		// new scene rather than another sequence.
+		sequenceIndex = allSequences.Length;
+
 		if ( unloadingAssets ) {
-			// Moving the index to the end makes the coroutine load the new scene rather than
-			// another sequence.
-			sequenceIndex = allSequences.Length;
 			StartCoroutine( UnloadSequence() );
 		} else {
-			// Nothing was destroyed, so there is nothing to unload: the running sequence stops and
-			// the new scene loads now.
-			sequenceIndex = allSequences.Length;
+			// Nothing was destroyed, so there is nothing to unload and the new scene loads now.
 			GotoNextScene();
 		}
 	}
