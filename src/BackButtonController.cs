@@ -63,7 +63,7 @@ public class BackButtonController : MonoBehaviour
                 SceneManager.LoadScene("Title");
             }
             // Or if the back button is pressed in a page
-            else if (isInPage == true)
+            if (isInPage == true)
             {
                 // If the tutorial panel is running in the menu, turn it off
                 if (tutorialObject != null)

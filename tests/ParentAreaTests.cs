@@ -166,7 +166,6 @@ public class ParentAreaTests
         Assert.False(Page.Channel("mus").isPlaying);
         Assert.Equal("Title", SceneManager.GetActiveScene().name);
 
-        PageNavigationButton.isNavOpen = false;
         BackButtonController lTitle = new GameObject("Back").AddComponent<BackButtonController>();
         lTitle.exitGame = true;
         Escape();
